@@ -13,9 +13,8 @@ namespace AutorizacionPreInscripcionesEnBloque
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            // With Integrated Security the database is accessed as the same Windows account whose
-            // name is recorded as the approver.
-            Application.Run(new FormAutorizaciones("Data Source=10.115.128.3;Initial Catalog=escolar;Integrated Security=True"));
+            // The connection string is the CadenaConexion setting (App.config).
+            Application.Run(new FormAutorizaciones(Properties.Settings.Default.CadenaConexion));
         }
     }
 }

@@ -12,5 +12,14 @@ namespace AutorizacionPreInscripcionesEnBloque.Properties {
                 return defaultInstance;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("Data Source=127.0.0.1,1433;Initial Catalog=escolar;User ID=escolar;Password=escolar")]
+        public string CadenaConexion {
+            get {
+                return ((string)(this["CadenaConexion"]));
+            }
+        }
     }
 }
