@@ -53,6 +53,14 @@ namespace Pruebas
             return Entorno.Control<TextBox>(formulario, nombre).Text;
         }
 
+        /// <summary>The three texts that the load fills: period dates, description, information.</summary>
+        private string[] resumen()
+        {
+            string[] textos = null;
+            entorno.Corre(f => textos = new[] { texto(f, "textBoxFechasPreInscripcion"), texto(f, "textBoxPeriodoEscolar"), texto(f, "textBoxInformacion") });
+            return textos;
+        }
+
         private DataRow[] preinscripciones()
         {
             return entorno.Consulta("SELECT clave_unica, id_edo_preinscripcion, fechaAutorizacion, autorizo FROM dbo.AlumnosPre_Inscripciones").Rows.Cast<DataRow>().ToArray();
@@ -62,21 +70,14 @@ namespace Pruebas
         public void AlCargarMuestraPeriodoDescripcionYPendientes()
         {
             escenario();
-            string fechas = null, periodo = null, informacion = null;
-
-            entorno.Corre(f =>
-            {
-                fechas = texto(f, "textBoxFechasPreInscripcion");
-                periodo = texto(f, "textBoxPeriodoEscolar");
-                informacion = texto(f, "textBoxInformacion");
-            });
+            string[] textos = resumen();
 
             Assert.Equal("El periodo de Autorización de Preinscripciones es del " + DateTime.Today.AddDays(-5).ToShortDateString() +
-                         " al " + DateTime.Today.AddDays(5).ToShortDateString(), fechas);
-            Assert.Equal("AGO-DIC 2030", periodo);
-            Assert.Contains("\"" + Environment.UserName + APROBADOR + "\"", informacion);
-            Assert.Contains("\"5\" materias en total,", informacion);
-            Assert.Contains("pertenecientes a: 2 alumnos.", informacion);
+                         " al " + DateTime.Today.AddDays(5).ToShortDateString(), textos[0]);
+            Assert.Equal("AGO-DIC 2030", textos[1]);
+            Assert.Contains("\"" + Environment.UserName + APROBADOR + "\"", textos[2]);
+            Assert.Contains("\"5\" materias en total,", textos[2]);
+            Assert.Contains("pertenecientes a: 2 alumnos.", textos[2]);
         }
 
         [Fact]
@@ -146,35 +147,22 @@ namespace Pruebas
             if (otro_terminado_ayer)
                 calendario("2029-2030", "S2", -10, -1);
             pendientes("A1", "2030-2031", "S1", 2);
-            string fechas = null, periodo = null, informacion = null;
+            string[] textos = resumen();
 
-            entorno.Corre(f =>
-            {
-                fechas = texto(f, "textBoxFechasPreInscripcion");
-                periodo = texto(f, "textBoxPeriodoEscolar");
-                informacion = texto(f, "textBoxInformacion");
-            });
-
-            Assert.Equal(esperado, fechas);
-            Assert.Equal("AGO-DIC 2030", periodo);
-            Assert.Contains("\"2\" materias en total,", informacion);
+            Assert.Equal(esperado, textos[0]);
+            Assert.Equal("AGO-DIC 2030", textos[1]);
+            Assert.Contains("\"2\" materias en total,", textos[2]);
         }
 
         [Fact]
         public void SinPeriodoCercanoTomaElCicloActual()
         {
             calendario("2030-2031", "S1", 20, 30);
-            string fechas = null, periodo = null;
-
-            entorno.Corre(f =>
-            {
-                fechas = texto(f, "textBoxFechasPreInscripcion");
-                periodo = texto(f, "textBoxPeriodoEscolar");
-            });
+            string[] textos = resumen();
 
             DateTime hoy = DateTime.Today;
-            Assert.Equal("No hay calendarizado un periodo de Autorización de Preinscripciones cercano a la fecha actual.", fechas);
-            Assert.Equal(hoy.Month >= 8 ? "AGO-DIC " + hoy.Year : "ENE-JUN " + hoy.Year, periodo);
+            Assert.Equal("No hay calendarizado un periodo de Autorización de Preinscripciones cercano a la fecha actual.", textos[0]);
+            Assert.Equal(hoy.Month >= 8 ? "AGO-DIC " + hoy.Year : "ENE-JUN " + hoy.Year, textos[1]);
         }
 
         [Fact]
