@@ -7,8 +7,8 @@ namespace AutorizacionPreInscripcionesEnBloque
     public partial class FormAutorizaciones : Form
     {
         /// <summary>
-        /// Connection string supplied by Program; all queries run through the single connection
-        /// opened on the first load tick.
+        /// Connection string supplied by Program; all queries run through the connection opened
+        /// on the latest load tick.
         /// </summary>
         private string CADENA_CONEXION = "";
         /// <summary>
@@ -40,9 +40,12 @@ namespace AutorizacionPreInscripcionesEnBloque
 
         private void timerCargaFormulario_Tick(object sender, EventArgs e)
         {
-            // Stopped first so the tick runs once per Start; approval restarts it to reload.
+            // Stopped first so the tick runs once per Start; approval restarts it to reload, and the
+            // connection of the earlier load is closed before a new one is opened.
             timerCargaFormulario.Stop();
 
+            if (CONEXION != null)
+                CONEXION.Close();
             CONEXION = new System.Data.SqlClient.SqlConnection(CADENA_CONEXION);
             CONEXION.Open();
 
@@ -248,7 +251,7 @@ namespace AutorizacionPreInscripcionesEnBloque
 
         private void FormAutorizaciones_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Releases the connection opened on the first load tick.
+            // Releases the connection opened on the latest load tick.
             CONEXION.Close();
             timerCargaFormulario.Stop();
             timerSiAutorizaMaterias.Stop();

@@ -85,8 +85,10 @@ namespace Pruebas
         {
             escenario();
             string informacion = null;
+            System.Data.SqlClient.SqlConnection conexion_anterior = null;
 
-            entorno.Corre(f => Entorno.Control<Button>(f, "buttonSi").PerformClick(),
+            entorno.Corre(f => conexion_anterior = Entorno.Control<System.Data.SqlClient.SqlConnection>(f, "CONEXION"),
+                          f => Entorno.Control<Button>(f, "buttonSi").PerformClick(),
                           f => informacion = texto(f, "textBoxInformacion"));
 
             DataRow[] filas = preinscripciones();
@@ -104,6 +106,7 @@ namespace Pruebas
             Assert.Contains("2 alumnos", mensaje[1]);
             Assert.Contains("\"0\" materias en total,", informacion);
             Assert.Contains("pertenecientes a: 0 alumnos.", informacion);
+            Assert.Equal(ConnectionState.Closed, conexion_anterior.State);
         }
 
         [Fact]
