@@ -218,8 +218,7 @@ namespace AutorizacionPreInscripcionesEnBloque
             string clave_ciclo_escolar_s = "";
             Calcular_Ciclo_Periodo.CicloEscolar ET_CICLO_ESCOLAR = new Calcular_Ciclo_Periodo.CicloEscolar();
 
-            DataTable hoy = new DataTable();
-            hoy = ejecutaConsulta("SELECT CONVERT(VARCHAR, GETDATE(), 111) AS hoy");
+            DataTable hoy = ejecutaConsulta("SELECT CONVERT(VARCHAR, GETDATE(), 111) AS hoy");
 
             // The format matches style 111 from the query, so parsing does not depend on the
             // client culture.
